@@ -98,7 +98,7 @@ public class EnemyMovement : MonoBehaviour
             animator.SetBool("Alive", false);
         }
 
-        if (col.gameObject.tag == "UFOs")
+        if (col.gameObject.tag == "UFO")
         {
             alive = false;
             moving = false;

@@ -96,15 +96,11 @@ public class GameManager : MonoBehaviour
 
         birdsBackground.Play();
 
-        if (playMusic)
-        {
-            theme.Play();
-        }
-
         Load();
 
         if (playMusic)
         {
+            theme.Play();
             musicImage.sprite = yesMusic;
         }
         else
@@ -434,12 +430,6 @@ public class GameManager : MonoBehaviour
         TimeSpan time = TimeSpan.FromSeconds(timePlayed);
         string str = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
 
-        float total = 0f;
-
-        total = averageScore * (deaths - 1);
-        total += playerMovement.score;
-        averageScore = deaths > 0 ? total / deaths : 0f;
-        
         timePlayedText.text = str;
         highScoreStatsText.text = highScore.ToString();
         averageScoreText.text = Math.Round(averageScore).ToString();

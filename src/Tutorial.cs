@@ -24,6 +24,7 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	public void TutorialBegin(){
+		index = 0;
 		foreach (GameObject p in tutorialPanels) {
 			p.SetActive (false);
 		}

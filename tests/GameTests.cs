@@ -139,6 +139,16 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void ABirdThatMeetsTheUfoExplodes()
+    {
+        GameObject bird = LiveBird;
+        bird.transform.position = game.manager.ufo.transform.position;
+        Run("1");
+        Assert.False(bird.activeSelf);
+        Assert.False(bird.GetComponent<EnemyMovement>().alive);
+    }
+
+    [Fact]
     public void RestartResetsScoreFlowerAndLevel()
     {
         Vector3 start = Flower;
@@ -180,6 +190,61 @@ public class GameTests : IDisposable
         Assert.Equal(60, game.manager.seedScore);
         Assert.False(game.player.alive);
         Assert.True(game.panels["game over"].activeSelf);
+    }
+
+    [Fact]
+    public void TheTutorialRunsThroughEveryPanelOrIsSkipped()
+    {
+        Run("play");
+        for (int i = 1; i <= 7; i++)
+        {
+            Assert.True(game.panels["tutorial " + i].activeInHierarchy);
+            Run("next");
+        }
+        Assert.False(game.manager.showTutorial);
+        Assert.True(game.player.started);
+        Assert.True(game.panels["controls"].activeSelf);
+        Assert.DoesNotContain(game.panels.Keys, name => name.StartsWith("tutorial ") && game.panels[name].activeInHierarchy);
+
+        Run("delete", "restart", "play", "next", "skip");
+        Assert.False(game.panels["tutorial 2"].activeInHierarchy);
+        Assert.True(game.panels["start button"].activeSelf);
+        Assert.False(game.manager.showTutorial);
+        Run("play");
+        Assert.True(game.player.started);
+    }
+
+    [Fact]
+    public void TheStatsPanelShowsTimeDeathsAndTheAverage()
+    {
+        Run("skip", "play", "52");
+        DieOn(LiveBird);
+        Run("stats");
+        Assert.True(game.panels["stats"].activeSelf);
+        Assert.Equal("00:00:02", game.texts["time played"].text);
+        Assert.Equal("1", game.texts["deaths by birds"].text);
+        Assert.Equal("4", game.texts["average score"].text);
+
+        game = Load();
+        Run("music");
+        Assert.Equal("4", game.texts["average score"].text);
+        Run("stats", "stats");
+        Assert.False(game.panels["stats"].activeSelf);
+    }
+
+    [Fact]
+    public void TheMusicToggleSurvivesARestart()
+    {
+        Run("music");
+        Assert.False(game.manager.theme.isPlaying);
+        Assert.Equal(game.manager.noMusic, game.manager.musicImage.sprite);
+
+        game = Load();
+        Assert.False(game.manager.theme.isPlaying);
+        Assert.Equal(game.manager.noMusic, game.manager.musicImage.sprite);
+        Run("music");
+        Assert.True(game.manager.theme.isPlaying);
+        Assert.Equal(game.manager.yesMusic, game.manager.musicImage.sprite);
     }
 
     [Fact]
