@@ -7,8 +7,7 @@ namespace UnityEngine.Analytics
 {
     public enum AnalyticsResult
     {
-        Ok,
-        InvalidData
+        Ok
     }
 
     public static class Analytics
