@@ -26,13 +26,15 @@ public class PlayerMovement : MonoBehaviour
     private float sideSpeed = 5f;
     private Rigidbody body;
     private Vector3 startPosition;
+    private Transform cam;
     private float cameraOffset;
 
     private void Awake()
     {
         body = GetComponent<Rigidbody>();
         startPosition = transform.position;
-        cameraOffset = Camera.main.transform.position.y - startPosition.y;
+        cam = Camera.main.transform;
+        cameraOffset = cam.position.y - startPosition.y;
     }
 
     public void StartPlayer()
@@ -67,7 +69,6 @@ public class PlayerMovement : MonoBehaviour
             pos.x = Mathf.Clamp(pos.x, GameManager.instance.leftBounds.position.x, GameManager.instance.rightBounds.position.x);
             transform.position = pos;
 
-            Transform cam = Camera.main.transform;
             cam.position = new Vector3(cam.position.x, pos.y + cameraOffset, cam.position.z);
 
             // one stem for each whole unit climbed
