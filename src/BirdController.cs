@@ -19,10 +19,10 @@ public class BirdController : MonoBehaviour
         for (int i = 0; i < numOfBirds; i++)
         {
             GameObject x = Instantiate(bird);
-            Texture birdTexture = birdTextures[Random.Range(0, birdTextures.Length - 1)];
+            Texture birdTexture = birdTextures[Random.Range(0, birdTextures.Length)];
             x.GetComponent<Renderer>().material.mainTexture = birdTexture;
             birds.Add(x);
-            bird.SetActive(false);
+            x.SetActive(false);
         }
 
         int numSpawned = 0;
@@ -42,7 +42,6 @@ public class BirdController : MonoBehaviour
                 {
                     if (!b.activeInHierarchy)
                     {
-                        numSpawned++;
                         pos = new Vector3(newPosition, lastPosition, 0);
                         b.transform.position = pos;
 

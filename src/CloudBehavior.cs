@@ -46,6 +46,6 @@ public class CloudBehavior : MonoBehaviour
     {
         speed = Random.Range(0.5f, 1.5f);
 
-        transform.localScale.Scale(new Vector3(Random.Range(1f, 2f), Random.Range(1, 1.3f), 1));
+        transform.localScale = Vector3.Scale(transform.localScale, new Vector3(Random.Range(1f, 2f), Random.Range(1, 1.3f), 1));
     }
 }

@@ -15,7 +15,7 @@ public class StemController : MonoBehaviour {
 	void Start () {
 		for (int i = 0; i < numOfStems; i++) {
 			stems.Add ((GameObject)Instantiate (stem));
-			stem.SetActive (false);
+			stems [stems.Count - 1].SetActive (false);
 		}
 	}
 	

@@ -64,7 +64,7 @@ public class Tutorial : MonoBehaviour {
 		case 6:
 			GameManager.instance.showTutorial = false;
 			TutorialEnd ();
-			break;
+			return;
 		}
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -65,6 +66,16 @@ public class GameTests : IDisposable
         Assert.Equal(42, game.manager.highScore);
         Assert.Equal("7", game.texts["seeds"].text);
         Assert.False(game.manager.showTutorial);
+
+        // The bird pool on its own, from an active template as a prefab is: three or four birds, each placed.
+        Engine.Reset();
+        BirdController pool = new GameObject("Birds").AddComponent<BirdController>();
+        pool.bird = new GameObject("Bird");
+        pool.bird.AddComponent<Renderer>();
+        pool.birds = new List<GameObject>();
+        Engine.Step();
+        Assert.InRange(pool.birds.Count(b => b.activeSelf), 3, 4);
+        Assert.All(pool.birds.Where(b => b.activeSelf), b => Assert.True(b.transform.position.y >= 10f));
     }
 
     [Fact]
