@@ -104,9 +104,7 @@ public class EnemyMovement : MonoBehaviour
             moving = false;
             gameObject.SetActive(false);
 
-            Vector3 pos = transform.position;
-
-            explosion.transform.position = pos;
+            explosion.transform.position = transform.position;
             explosion.Play();
         }
 
@@ -116,9 +114,7 @@ public class EnemyMovement : MonoBehaviour
             moving = false;
             gameObject.SetActive(false);
 
-            Vector3 pos = transform.position;
-
-            explosion.transform.position = pos;
+            explosion.transform.position = transform.position;
             explosion.Play();
         }
 
@@ -152,9 +148,7 @@ public class EnemyMovement : MonoBehaviour
             gameObject.SetActive(false);
             col.gameObject.SetActive(false);
 
-            Vector3 pos = transform.position;
-
-            explosion.transform.position = pos;
+            explosion.transform.position = transform.position;
             explosion.Play();
 
             player.birdsKilled++;

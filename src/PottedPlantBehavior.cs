@@ -77,8 +77,7 @@ public class PottedPlantBehavior : MonoBehaviour {
 				alive = false;
 				audio.Play ();
 				gameObject.GetComponent<Renderer> ().enabled = false;
-				Vector3 tempPos = transform.position;
-				explosion.transform.position = tempPos;
+				explosion.transform.position = transform.position;
 				explosion.Play ();
 			}
 		}

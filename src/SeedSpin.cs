@@ -37,8 +37,7 @@ public class SeedSpin : MonoBehaviour {
 			AudioSource audio = GetComponent<AudioSource> ();
 			audio.Play ();
 
-			Vector3 tempPos = transform.position;
-			explosion.transform.position = tempPos;
+			explosion.transform.position = transform.position;
 			explosion.Play ();
 			gameObject.GetComponent<Renderer> ().enabled = false;
 			GameManager.instance.seedScore += 1;

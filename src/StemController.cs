@@ -14,7 +14,7 @@ public class StemController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		for (int i = 0; i < numOfStems; i++) {
-			stems.Add ((GameObject)Instantiate (stem));
+			stems.Add (Instantiate (stem));
 			stems [stems.Count - 1].SetActive (false);
 		}
 	}
