@@ -192,11 +192,11 @@ public class GameManager : MonoBehaviour
                     // turn on the bird
                     b.SetActive(true);
 
-                    Texture bt = birdTextures[UnityEngine.Random.Range(0, birdTextures.Length)];
+                    Texture birdTexture = birdTextures[UnityEngine.Random.Range(0, birdTextures.Length)];
 
                     foreach (Renderer x in b.gameObject.GetComponentsInChildren<Renderer>())
                     {
-                        x.material.mainTexture = bt;
+                        x.material.mainTexture = birdTexture;
                     }
                     b.gameObject.GetComponent<Renderer>().enabled = true;
 
@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour
             numSpawned++;
         }
 
-        pottedPlantBehavior.frequency = (-1f * (playerMovement.score / 4 / (Mathf.Sqrt(Mathf.Pow(((playerMovement.score / 125)), 2)) + 1)) + 50f);
+        pottedPlantBehavior.frequency = -1f * (playerMovement.score / 4 / (Mathf.Sqrt(Mathf.Pow(playerMovement.score / 125, 2)) + 1)) + 50f;
         pottedPlantBehavior.targetHeight = player.transform.position.y + pottedPlantBehavior.frequency;
 
 
